@@ -88,13 +88,13 @@ namespace UnityEngine
         {
             Time.deltaTime = Time.timeScale / 60f;
             now += Time.deltaTime;
+            Physics2D.Step();
             foreach (var b in Behaviours())
                 if (!b.started)
                 {
                     b.started = true;
                     b.Call("Start");
                 }
-            Physics2D.Step();
             foreach (var b in Behaviours()) b.Call("Update");
             foreach (var b in Behaviours()) b.Call("LateUpdate");
             foreach (var r in routines.ToList())

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: objects, game objects and components.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
