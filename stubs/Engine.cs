@@ -100,9 +100,12 @@ namespace UnityEngine
             foreach (var r in routines.ToList())
             {
                 if (!routines.Contains(r) || now < r.wake - 1e-6) continue;
-                if (r.owner.destroyed || r.invoke != null) routines.Remove(r);
-                if (r.owner.destroyed) continue;
-                if (r.invoke != null) r.owner.Call(r.invoke);
+                if (r.owner.destroyed) routines.Remove(r);
+                else if (r.invoke != null)
+                {
+                    routines.Remove(r);
+                    r.owner.Call(r.invoke);
+                }
                 else if (!Resume(r)) routines.Remove(r);
             }
             foreach (var a in Object.FindObjectsOfType<Animation>()) a.Advance();
