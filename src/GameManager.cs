@@ -23,6 +23,12 @@ public class GameManager : Singleton<GameManager>
     void Awake()
     {
         Time.timeScale = 1;
+        // The first GameManager starts at the first checkpoint, which must be named "point (1)" in
+        // the scene or Find returns null and this throws.
+        if (instance == this)
+        {
+            respawnPos = GameObject.Find("point (1)").transform.position;
+        }
         // Runs before the duplicate check, so a duplicate GameManager still spawns a Santa through
         // the first instance.
         instance.InstantiateSanta();
@@ -41,9 +47,6 @@ public class GameManager : Singleton<GameManager>
 
         AudioManager.instance.Play("Main");
 
-        // The first checkpoint must be named "point (1)" in the scene or Find returns null and
-        // this throws.
-        respawnPos = GameObject.Find("point (1)").transform.position;
         DontDestroyOnLoad(this);
     }
 
