@@ -58,6 +58,8 @@ public class AudioManager : Singleton<AudioManager>
 
     public void StopAllSound()
     {
+        // A new fade replaces the running ones, so no two pull the same source.
+        StopAllCoroutines();
         foreach (Soundtrack s in sounds)
         {
             StartCoroutine(DampSound(s, 0));
@@ -66,6 +68,7 @@ public class AudioManager : Singleton<AudioManager>
 
     public void LowerVolume(float volume = 0f)
     {
+        StopAllCoroutines();
         foreach (Soundtrack s in sounds)
         {
             StartCoroutine(DampSound(s, volume));
@@ -74,6 +77,7 @@ public class AudioManager : Singleton<AudioManager>
 
     public void OriginalVolume()
     {
+        StopAllCoroutines();
         foreach (Soundtrack s in sounds)
         {
             // Fades back to each track's configured volume; a configured volume of 0 also stops

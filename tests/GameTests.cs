@@ -12,7 +12,7 @@ public class GameTests
     // Into Main and through the opening, with its pan to the gift, back to Playing.
     const string Opening = "click Play;wait 3;right 1;wait 1;key;key;key;key;key;key;key;key;key;wait 2;key;key;wait 1";
     // Through meet_ghost, over the ghost, collect_gift_1 and the gift, into Main_Dark.
-    const string ToDark = Opening + ";right 2;wait 1;key;wait 2;key;key;key;wait 1;wait 2;right 1.2;jump;right 2.5;wait 1;key;wait 1;right 1;wait 2.5;wait 1.5";
+    const string ToDark = Opening + ";right 2;wait 1;key;wait 2;key;key;key;wait 1;wait 2;right 1.2;jump;right 2.5;wait 1;key;right 1;wait 2.5;wait 1.5";
     // Over the ghost again into collect_gift_2.
     const string ToGift2 = ToDark + ";wait 4;right 2;jump;right 2.5;right 0.5;wait 1";
     const string CollectGift2 = ";key;key;key;key;wait 0.5;wait 1;key;key;wait 1";
@@ -129,7 +129,8 @@ public class GameTests
         int gift = Count(ToDark) - 2;
         Assert.StartsWith("Main | Santa 20.5,0.0 Pausing |", s[gift]);
         Assert.Contains("| Gift Collected |", s[gift]);
-        Assert.Contains("| MySceneManager: Fade |", s[gift + 1]);
+        // Touched while the music comes back up after the dialogue: Pausing's fade replaces that one.
+        Assert.EndsWith("| MySceneManager: Fade | Main 0.25", s[gift + 1]);
         Assert.StartsWith("Main_Dark | Santa 6.0,0.0 Playing | Ghost", s[gift + 2]);
         Assert.DoesNotContain("Gift", s[gift + 2]);
     }
