@@ -4,6 +4,8 @@ public class EndScene : MonoBehaviour
 {
     void Start()
     {
+        // The game is over: the next Play starts with a new GameManager, at point (1) and in Main.
+        Destroy(GameManager.instance.gameObject);
         // Clears any fade still running from the previous scene before the end music starts.
         AudioManager.instance.ResetImmediately();
         AudioManager.instance.Play("End");

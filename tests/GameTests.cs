@@ -191,9 +191,10 @@ public class GameTests
     public void TranscriptPlaysOncePerGameAndAgainAfterPlay()
     {
         Assert.StartsWith("Main | Santa 3.1,0.0 Playing |", Play(Opening + ";left 0.5;right 0.7").Last());
-        var s = Play(Ending + ";click Play;wait 3;left 1.5");
-        // The GameManager kept from the last game brings Santa back at its checkpoint.
-        Assert.StartsWith("Main | Santa 6.0,0.0 Playing |", s[^2]);
+        var s = Play(Ending + ";click Play;wait 3;right 1");
+        // A new game after the ending starts afresh: at point (1), with the music.
+        Assert.StartsWith("Main | Santa 0.0,0.0 Playing |", s[^2]);
+        Assert.EndsWith("| Main 1.00", s[^2]);
         Assert.Contains("Speaking | Ghost", s[^1]);
         Assert.Contains("| \"Busy day, Christmas!\"", s[^1]);
     }
