@@ -62,7 +62,7 @@ public class DialogueManager : Singleton<DialogueManager> {
     /// restores Playing.
     /// </summary>
     private IEnumerator LoadDialogue(string[] dialogues) {
-        Singleton<GameManager>.instance.UpdateGameState(GameManager.GameStates.Speaking);
+        GameManager.instance.UpdateGameState(GameManager.GameStates.Speaking);
         currentDialogue = dialogues;
         ptr = 0;
         var dialogue = GetNextDialogue();
@@ -88,7 +88,7 @@ public class DialogueManager : Singleton<DialogueManager> {
         }
         sr.enabled = false;
         text.text = "";
-        Singleton<GameManager>.instance.UpdateGameState(GameManager.GameStates.Playing);
+        GameManager.instance.UpdateGameState(GameManager.GameStates.Playing);
     }
 
     public void Display(string dialogue) {
@@ -105,20 +105,20 @@ public class DialogueManager : Singleton<DialogueManager> {
             switch (currentDialogue[ptr].TrimStart('#'))
             {
                 case "Camera to gift":
-                    Singleton<GameManager>.instance.UpdateGameState(GameManager.GameStates.Pausing);
+                    GameManager.instance.UpdateGameState(GameManager.GameStates.Pausing);
                     FindObjectOfType<Camera2DFollow> ().PlayAnim("Camera_to_gift");
                     break;
                 case "Camera to ghost":
-                    Singleton<GameManager>.instance.UpdateGameState(GameManager.GameStates.Pausing);
+                    GameManager.instance.UpdateGameState(GameManager.GameStates.Pausing);
                     FindObjectOfType<Camera2DFollow>().PlayAnim("Camera_to_ghost");
                     break;
                 case "Camera to house":
-                    Singleton<GameManager>.instance.UpdateGameState(GameManager.GameStates.Pausing);
+                    GameManager.instance.UpdateGameState(GameManager.GameStates.Pausing);
                     FindObjectOfType<Camera2DFollow>().PlayAnim("Camera_to_house");
                     break;
                 case "Merry Christmas":
-                    Singleton<GameManager>.instance.UpdateGameState(GameManager.GameStates.Pausing);
-                    Singleton<GameManager>.instance.MerryChristmasScene();
+                    GameManager.instance.UpdateGameState(GameManager.GameStates.Pausing);
+                    GameManager.instance.MerryChristmasScene();
                     break;
                 default:
                     break;
