@@ -22,7 +22,7 @@ public class Ghost : MonoBehaviour
     {
         //floating
         transform.position = Vector3.SmoothDamp(transform.position, transform.position + Vector3.up *
-            (float)upwards * FloatingMagnitude, ref currentVelocity, Damping);
+            upwards * FloatingMagnitude, ref currentVelocity, Damping);
 
         // Reverses at 80% of the magnitude, because SmoothDamp toward a target one magnitude ahead
         // slows before it gets there.
@@ -36,7 +36,7 @@ public class Ghost : MonoBehaviour
         }
 
         //moving horizontally
-        transform.position += (float)toRight * Vector3.right * Speed * Time.deltaTime;
+        transform.position += toRight * Vector3.right * Speed * Time.deltaTime;
 
         if (toRight == 1 && transform.position.x >= RightBound.position.x)
         {
